@@ -132,7 +132,7 @@ namespace Creature
         {
             Destroy(cold.gameObject.GetComponent<Collider>());
             
-            cold.gameObject.GetComponent<Feed>().StartCoroutine(cold.gameObject.GetComponent<Feed>().Attract(transform));
+            cold.gameObject.GetComponent<Coin>().StartCoroutine(cold.gameObject.GetComponent<Coin>().Attract(transform));
 
             if ((bool)GetComponent<PlayerType2>())
             {
