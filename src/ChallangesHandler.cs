@@ -74,9 +74,9 @@ public class ChallangesHandler : MonoBehaviour
             GameManager.MainPlayer.hideplayer();
             UIHandler.Instance.ShowPage(8);
 
-            UIHandler.Instance.pagesInfo[2].fields[0].text = "Score : "+ GameManager.MainPlayer.score;
-            UIHandler.Instance.pagesInfo[2].fields[1].text = "Kills : "+ GameManager.MainPlayer.kills;
-            UIHandler.Instance.pagesInfo[2].fields[2].text = "Coins : " + 200; ;
+            UIHandler.Instance.pagesInfo[8].fields[0].text = "Score : "+ GameManager.MainPlayer.score;
+            UIHandler.Instance.pagesInfo[8].fields[1].text = "Kills : "+ GameManager.MainPlayer.kills;
+            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
             StoreManager.AddCoins(200,true);
 
             CancelInvoke("RunTimer");
@@ -100,9 +100,9 @@ public class ChallangesHandler : MonoBehaviour
             GameManager.MainPlayer.hideplayer();
             UIHandler.Instance.ShowPage(8);
 
-            UIHandler.Instance.pagesInfo[2].fields[0].text = "Score : " + GameManager.MainPlayer.score;
-            UIHandler.Instance.pagesInfo[2].fields[1].text = "Kills : " + GameManager.MainPlayer.kills;
-            UIHandler.Instance.pagesInfo[2].fields[2].text = "Coins : " + 200; ;
+            UIHandler.Instance.pagesInfo[8].fields[0].text = "Score : " + GameManager.MainPlayer.score;
+            UIHandler.Instance.pagesInfo[8].fields[1].text = "Kills : " + GameManager.MainPlayer.kills;
+            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
             StoreManager.AddCoins(200,true);
 
             CancelInvoke("ValidateScore");
@@ -124,9 +124,9 @@ public class ChallangesHandler : MonoBehaviour
             GameManager.MainPlayer.hideplayer();
             UIHandler.Instance.ShowPage(8);
 
-            UIHandler.Instance.pagesInfo[2].fields[0].text = "Score : " + GameManager.MainPlayer.score;
-            UIHandler.Instance.pagesInfo[2].fields[1].text = "Kills : " + GameManager.MainPlayer.kills;
-            UIHandler.Instance.pagesInfo[2].fields[2].text = "Coins : " + 200; ;
+            UIHandler.Instance.pagesInfo[8].fields[0].text = "Score : " + GameManager.MainPlayer.score;
+            UIHandler.Instance.pagesInfo[8].fields[1].text = "Kills : " + GameManager.MainPlayer.kills;
+            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
             StoreManager.AddCoins(200, true);
 
             CancelInvoke("ValidateKills");
