@@ -48,8 +48,7 @@ namespace UnityEngine
     {
         internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<BoxCollider2D> Colliders() => Host.objects.Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
+        static List<BoxCollider2D> Colliders() => Object.FindObjectsOfType<BoxCollider2D>().Where(c => c.enabled).ToList();
 
         static (Vector3 min, Vector3 max) Box(BoxCollider2D c)
         {
