@@ -79,7 +79,7 @@ public class ChallangesHandler : MonoBehaviour
             UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
             StoreManager.AddCoins(200,true);
 
-            CancelInvoke("RunTimer");
+            CancelInvoke();
             challengeLevel++;
             PlayerPrefs.SetInt(GameEnums.challangesCompleted,challengeLevel);
             // isChallengeMode is true only on the completing tick; every other tick sets it false.
@@ -105,7 +105,7 @@ public class ChallangesHandler : MonoBehaviour
             UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
             StoreManager.AddCoins(200,true);
 
-            CancelInvoke("ValidateScore");
+            CancelInvoke();
             challengeLevel++;
             PlayerPrefs.SetInt(GameEnums.challangesCompleted, challengeLevel);
             GameManager.isChallengeMode = true;
@@ -129,7 +129,7 @@ public class ChallangesHandler : MonoBehaviour
             UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
             StoreManager.AddCoins(200, true);
 
-            CancelInvoke("ValidateKills");
+            CancelInvoke();
             challengeLevel++;
             PlayerPrefs.SetInt(GameEnums.challangesCompleted, challengeLevel);
             GameManager.isChallengeMode = true;

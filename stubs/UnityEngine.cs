@@ -154,6 +154,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Host.invokes.Add(new Host.Call { owner = this, method = methodName, due = Host.now + time, rate = repeatRate });
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(c => c.owner == this && c.method == methodName);
+        public void CancelInvoke() => Host.invokes.RemoveAll(c => c.owner == this);
 
         internal override Component Clone()
         {

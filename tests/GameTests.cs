@@ -354,6 +354,16 @@ public class GameTests
         Rival(player.transform.position, 0.5f);
         Host.Run(1);
         AssertPaid(3, 600);
+
+        // With two goals, the first one met ends the challenge; the timer pays nothing more.
+        Arena.Load();
+        ChallangesHandler.instance._challanges[0].taregetScore = 130;
+        PlayerPrefs.SetInt(GameEnums.challangesCompleted, 0);
+        ChallangesHandler.instance.StartChallenge();
+        Host.Run(6.5f);
+        Feed(10);
+        Host.Run(10);
+        AssertPaid(1, 800);
     }
 
     static void AssertPaid(int level, int coins)
