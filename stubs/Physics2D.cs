@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Collider : Component { }
     public class Rigidbody2D : Component { }
 
     public class Collider2D : Behaviour

@@ -97,13 +97,9 @@ namespace Creature
                 fHits = Physics2D.RaycastAll(randomPos, Vector3.down, 1);
                 if(fHits.Length > 0)
                 {
-                    // Only an "Opponent" hit picks a new point. Any other hit keeps the same
-                    // point, and it is retried next frame.
-                    if(fHits[0].collider.tag == "Opponent")
-                    {
-                        Debug.Log(" 2d Ray hit " + fHits[0].collider.tag);
-                        randomPos = new Vector3(Random.Range(GameManager.bounderies[1], GameManager.bounderies[0]), Random.Range(GameManager.bounderies[3], GameManager.bounderies[2]), 0);
-                    }
+                    // Any hit picks a new point, which is tested next frame.
+                    Debug.Log(" 2d Ray hit " + fHits[0].collider.tag);
+                    randomPos = new Vector3(Random.Range(GameManager.bounderies[1], GameManager.bounderies[0]), Random.Range(GameManager.bounderies[3], GameManager.bounderies[2]), 0);
                 }                                       
                 else
                 {
@@ -130,7 +126,7 @@ namespace Creature
                             }
                         }
                     }
-                    int rand = Random.Range(0, skins.Length-1);
+                    int rand = Random.Range(0, skins.Length);
                     temp.GetComponent<AIPlayer>().SetSkin(skins[rand].skin1, skins[rand].skin2);
                     // Range(int, int) excludes the max, so the score is 1000 to 1499. Size is
                     // score / 1000, e.g. 1250 gives 1.25.
@@ -371,11 +367,8 @@ namespace Creature
                 fHits = Physics2D.RaycastAll(randomPos, Vector3.down, 1);
                 if (fHits.Length > 0)
                 {
-                    if (fHits[0].collider.tag == "Opponent")
-                    {
-                        Debug.Log(" 2d Ray hit " + fHits[0].collider.tag);
-                        randomPos = new Vector3(Random.Range(GameManager.bounderies[1], GameManager.bounderies[0]), Random.Range(GameManager.bounderies[3], GameManager.bounderies[2]), 0);
-                    }
+                    Debug.Log(" 2d Ray hit " + fHits[0].collider.tag);
+                    randomPos = new Vector3(Random.Range(GameManager.bounderies[1], GameManager.bounderies[0]), Random.Range(GameManager.bounderies[3], GameManager.bounderies[2]), 0);
                 }
                 else
                 {
@@ -400,7 +393,7 @@ namespace Creature
                             }
                         }
                     }
-                    int rand = Random.Range(0, skins.Length-1);
+                    int rand = Random.Range(0, skins.Length);
                     temp.GetComponent<AIPlayer_Dummy>().SetSkin(skins[rand].skin1, skins[rand].skin2);
                     temp.GetComponent<AIPlayer_Dummy>().score = Random.Range(1000, 1500);
                     int i_ = Random.Range(0, aiNames.Length);

@@ -130,7 +130,7 @@ namespace Creature
 
         if (cold.transform.tag == "Feed" && (bool)cold.transform)
         {
-            Destroy(cold.gameObject.GetComponent<Collider>());
+            Destroy(cold.gameObject.GetComponent<Collider2D>());
             
             cold.gameObject.GetComponent<Coin>().StartCoroutine(cold.gameObject.GetComponent<Coin>().Attract(transform));
 
