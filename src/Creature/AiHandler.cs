@@ -131,9 +131,7 @@ namespace Creature
                     // Range(int, int) excludes the max, so the score is 1000 to 1499. Size is
                     // score / 1000, e.g. 1250 gives 1.25.
                     temp.GetComponent<AIPlayer>().score = Random.Range(1000, 1500);
-                    float div = 1000;
-                    float fillWall = temp.GetComponent<AIPlayer>().score / div;
-                    temp.GetComponent<AIPlayer>().size = temp.GetComponent<AIPlayer>().score / div;
+                    temp.GetComponent<AIPlayer>().size = temp.GetComponent<AIPlayer>().score / 1000f;
                     // Names are cut to at most five characters; shorter names are kept whole.
                     int i_ = Random.Range(0, aiNames.Length);
                     if (aiNames[i_].Length >= 5)

@@ -128,13 +128,13 @@ namespace Creature
             }
         }
 
-        if (cold.transform.tag == "Feed" && (bool)cold.transform)
+        if (cold.transform.tag == "Feed" && cold.transform)
         {
             Destroy(cold.gameObject.GetComponent<Collider2D>());
             
             cold.gameObject.GetComponent<Coin>().StartCoroutine(cold.gameObject.GetComponent<Coin>().Attract(transform));
 
-            if ((bool)GetComponent<PlayerType2>())
+            if (GetComponent<PlayerType2>())
             {
                 SoundManager.obj.PlaySource1Clip(2, 0);
             }
