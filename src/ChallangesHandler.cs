@@ -48,7 +48,7 @@ public class ChallangesHandler : MonoBehaviour
         }
         if (_challanges[challengeLevel].taregetScore > 0 )
         {
-            InvokeRepeating("ValidateScore",6,1); ;
+            InvokeRepeating("ValidateScore",6,1);
             detailsTxt.text = "Score " + _challanges[challengeLevel].taregetScore + " more";
 
         }
@@ -76,7 +76,7 @@ public class ChallangesHandler : MonoBehaviour
 
             UIHandler.Instance.pagesInfo[8].fields[0].text = "Score : "+ GameManager.MainPlayer.score;
             UIHandler.Instance.pagesInfo[8].fields[1].text = "Kills : "+ GameManager.MainPlayer.kills;
-            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
+            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200;
             StoreManager.AddCoins(200,true);
 
             CancelInvoke();
@@ -102,7 +102,7 @@ public class ChallangesHandler : MonoBehaviour
 
             UIHandler.Instance.pagesInfo[8].fields[0].text = "Score : " + GameManager.MainPlayer.score;
             UIHandler.Instance.pagesInfo[8].fields[1].text = "Kills : " + GameManager.MainPlayer.kills;
-            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
+            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200;
             StoreManager.AddCoins(200,true);
 
             CancelInvoke();
@@ -126,7 +126,7 @@ public class ChallangesHandler : MonoBehaviour
 
             UIHandler.Instance.pagesInfo[8].fields[0].text = "Score : " + GameManager.MainPlayer.score;
             UIHandler.Instance.pagesInfo[8].fields[1].text = "Kills : " + GameManager.MainPlayer.kills;
-            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200; ;
+            UIHandler.Instance.pagesInfo[8].fields[2].text = "Coins : " + 200;
             StoreManager.AddCoins(200, true);
 
             CancelInvoke();
