@@ -133,16 +133,16 @@ namespace Creature
                     temp.GetComponent<AIPlayer>().score = Random.Range(1000, 1500);
                     temp.GetComponent<AIPlayer>().size = temp.GetComponent<AIPlayer>().score / 1000f;
                     // Names are cut to at most five characters; shorter names are kept whole.
-                    int i_ = Random.Range(0, aiNames.Length);
-                    if (aiNames[i_].Length >= 5)
+                    int nameIndex = Random.Range(0, aiNames.Length);
+                    if (aiNames[nameIndex].Length >= 5)
                     {
-                        temp.GetComponent<AIPlayer>()._name = aiNames[i_].Substring(0, 5);
+                        temp.GetComponent<AIPlayer>()._name = aiNames[nameIndex].Substring(0, 5);
                         temp.GetComponent<AIPlayer>().myName.text = temp.GetComponent<AIPlayer>()._name;
 
                     }
                     else
                     {
-                        temp.GetComponent<AIPlayer>()._name = aiNames[i_].Substring(0, aiNames[i_].Length);
+                        temp.GetComponent<AIPlayer>()._name = aiNames[nameIndex].Substring(0, aiNames[nameIndex].Length);
                         temp.GetComponent<AIPlayer>().myName.text = temp.GetComponent<AIPlayer>()._name;
                     }
 
@@ -394,15 +394,15 @@ namespace Creature
                     int rand = Random.Range(0, skins.Length);
                     temp.GetComponent<AIPlayer_Dummy>().SetSkin(skins[rand].skin1, skins[rand].skin2);
                     temp.GetComponent<AIPlayer_Dummy>().score = Random.Range(1000, 1500);
-                    int i_ = Random.Range(0, aiNames.Length);
-                    if (aiNames[i_].Length >= 5)
+                    int nameIndex = Random.Range(0, aiNames.Length);
+                    if (aiNames[nameIndex].Length >= 5)
                     {
-                        temp.GetComponent<AIPlayer_Dummy>()._name = aiNames[i_].Substring(0, 5);
+                        temp.GetComponent<AIPlayer_Dummy>()._name = aiNames[nameIndex].Substring(0, 5);
 
                     }
                     else
                     {
-                        temp.GetComponent<AIPlayer_Dummy>()._name = aiNames[i_].Substring(0, aiNames[i_].Length);
+                        temp.GetComponent<AIPlayer_Dummy>()._name = aiNames[nameIndex].Substring(0, aiNames[nameIndex].Length);
                     }
 
                 }

@@ -106,33 +106,33 @@ namespace Creature
         }        
     }
 
-    private void OnTriggerEnter2D(Collider2D cold)
+    private void OnTriggerEnter2D(Collider2D other)
     {
-        if(cold.transform.tag == "Player")
+        if(other.transform.tag == "Player")
         {
             // If the player is larger and GetRandomValue gives 6 or less, this creature drops its
             // colliders for 0.5 seconds and takes the player's direction. If the player is
             // smaller, it takes the opposite direction.
-            if(cold.transform.localScale.x > transform.localScale.x)
+            if(other.transform.localScale.x > transform.localScale.x)
             {
                 int val = GameManager.GetRandomValue();
                 Debug.Log("player is around" + val);
                 if(val <= 6)
                 {
                     StartCoroutine(DiactiveAndActive(0.5f));
-                    Direction = cold.GetComponent<BasePlayer>().Direction;
+                    Direction = other.GetComponent<BasePlayer>().Direction;
                 }
             }else
             {
-                Direction = cold.GetComponent<BasePlayer>().Direction * -1;
+                Direction = other.GetComponent<BasePlayer>().Direction * -1;
             }
         }
 
-        if (cold.transform.tag == "Feed" && cold.transform)
+        if (other.transform.tag == "Feed" && other.transform)
         {
-            Destroy(cold.gameObject.GetComponent<Collider2D>());
+            Destroy(other.gameObject.GetComponent<Collider2D>());
             
-            cold.gameObject.GetComponent<Coin>().StartCoroutine(cold.gameObject.GetComponent<Coin>().Attract(transform));
+            other.gameObject.GetComponent<Coin>().StartCoroutine(other.gameObject.GetComponent<Coin>().Attract(transform));
 
             if (GetComponent<PlayerType2>())
             {
@@ -288,11 +288,11 @@ namespace Creature
             Destroy(gameObject);
     }
 
-    public IEnumerator makeDamage(bool dieAfter = false,float dealy = 2)
+    public IEnumerator makeDamage(bool dieAfter = false,float delay = 2)
     {
         mainMat.DOBlendableColor(Color.red, 0.5f).From(true);
         _collider.enabled = false;
-        yield return new WaitForSeconds(dealy);
+        yield return new WaitForSeconds(delay);
         _collider.enabled = true;
             if (dieAfter)
             {
@@ -300,14 +300,14 @@ namespace Creature
             }
      }
 
-    public IEnumerator DiactiveAndActive(float dealy = 2)
+    public IEnumerator DiactiveAndActive(float delay = 2)
     {
             var cols = GetComponentsInChildren<BoxCollider2D>();
             foreach(BoxCollider2D col in cols)
         {
             col.enabled =false;
         }
-            yield return new WaitForSeconds(dealy);
+            yield return new WaitForSeconds(delay);
             foreach (BoxCollider2D col in cols)
             col.enabled = true;
             
